@@ -60,7 +60,7 @@ public class Controller : MonoBehaviour
             // Subtracting a negative x moves the man towards +x at speed units per second, so 0.9
             // units after one second.
             gameObject.transform.position -= new Vector3(-speed, 0, 0) * Time.deltaTime;
-            if (gameObject.transform.position.x <= 2.3)
+            if (gameObject.transform.position.x >= 2.3)
             {
                 anim.SetTrigger("StopWalking");
                 phase++;

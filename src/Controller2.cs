@@ -34,7 +34,7 @@ public class Controller2 : MonoBehaviour
             // This moves towards -x, mirroring the other man.
             gameObject.transform.position -= new Vector3(speed, 0, 0) * Time.deltaTime;
             Debug.Log("leftManWalking");
-            if (gameObject.transform.position.x >= -2.3f)
+            if (gameObject.transform.position.x <= -2.3f)
             {
                 anim2.SetTrigger("StopWalking");
                 phase++;

@@ -62,6 +62,26 @@ public class GameTests
     }
 
     [Fact]
+    public void TheMenWalkUntilTheyReachTheirPlaces()
+    {
+        float x = 0.5f, x2 = -0.5f;
+        for (int frame = 1; frame <= 25; frame++)
+        {
+            if (man.phase <= 1) { x += 0.09f; }
+            if (man2.phase <= 1) { x2 -= 0.09f; }
+            Engine.Frame(0.1f, frame == 1 ? KeyCode.Return : KeyCode.None);
+            Assert.Equal(x, man.transform.position.x, 4);
+            Assert.Equal(x2, man2.transform.position.x, 4);
+            Assert.Equal(man.transform.position.x >= 2.3, man.phase > 1);
+            Assert.Equal(man2.transform.position.x <= -2.3f, man2.phase > 1);
+        }
+        Assert.Equal(4, man.phase);
+        Assert.Equal(3, man2.phase);
+        Assert.Contains(Lines, line => line.StartsWith("man x=2.3") && line.EndsWith(": StopWalking"));
+        Assert.Contains(Lines, line => line.StartsWith("man2 x=-2.3") && line.EndsWith(": StopWalking"));
+    }
+
+    [Fact]
     public void TheSequenceBringsItsArrowsOneASecond()
     {
         WalkToPlaces();
