@@ -46,6 +46,12 @@ public static class Program
         {
             GameObject prefab = new GameObject(type.ToString());
             prefab.AddComponent<ArrowController>().arrowType = type;
+            // The arrow is in its target from half a second after it appears to one second after.
+            prefab.AddComponent<Animator>().events = new[]
+            {
+                new AnimationEvent { time = 0.5f, functionName = "SetCorrectTiming", intParameter = 1 },
+                new AnimationEvent { time = 1, functionName = "SetCorrectTiming", intParameter = 0 }
+            };
             Resources.Add(prefab);
             controller.arrowTest.Add(type);
         }

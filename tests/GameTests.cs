@@ -150,6 +150,25 @@ public class GameTests
     }
 
     [Fact]
+    public void AnArrowIsHitOnlyByItsKeyInsideItsTime()
+    {
+        // Frames of 0.25 s after the arrow appears: the key is pressed at 0.25 s, 0.75 s or 1.25 s.
+        foreach ((int frames, bool hit) in new[] { (0, false), (2, true), (4, false) })
+        {
+            Engine.Frame(0.25f, KeyCode.Space);
+            GameObject arrow = Engine.objects.Last();
+            KeyCode key = Enum.Parse<KeyCode>(arrow.name.Replace("arrow", "").Replace("_Prefab", "Arrow"));
+            int failCount = Controller.failCount;
+            for (int frame = 0; frame < frames; frame++) { Engine.Frame(0.25f); }
+
+            Engine.Frame(0.25f, key);
+            Assert.Equal(hit ? "Hit arrow" : "Missed arrow", Lines[^2]);
+            Assert.Equal(hit ? failCount : failCount + 1, Controller.failCount);
+            Assert.DoesNotContain(arrow, Engine.objects);
+        }
+    }
+
+    [Fact]
     public void SpaceSpawnsOneTestArrow()
     {
         Engine.Frame(0.25f, KeyCode.Space);

@@ -146,9 +146,32 @@ namespace UnityEngine
         public Quaternion rotation;
     }
 
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public int intParameter;
+    }
+
     public class Animator : Component
     {
+        public AnimationEvent[] events = new AnimationEvent[0];
+        float time;
         string lastTrigger;
+
+        // Each event whose time this frame passes calls its method, with its int, on the object's components.
+        internal override void Tick()
+        {
+            float before = time;
+            time += Time.deltaTime;
+            foreach (AnimationEvent animationEvent in events.Where(e => e.time > before && e.time <= time))
+            {
+                foreach (Component component in gameObject.components.ToArray())
+                {
+                    component.GetType().GetMethod(animationEvent.functionName)?.Invoke(component, new object[] { animationEvent.intParameter });
+                }
+            }
+        }
 
         public void SetTrigger(string name)
         {
