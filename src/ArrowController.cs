@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Each live arrow reads the keyboard on its own, so one key press is judged by every arrow on
-/// screen at once.
-/// </summary>
 public class ArrowController : MonoBehaviour
 {
     public Controller.ArrowType arrowType;
@@ -36,6 +32,10 @@ public class ArrowController : MonoBehaviour
         else if (Input.GetKeyDown(KeyCode.LeftArrow)) { key = Controller.ArrowType.arrowLeft_Prefab; }
 
         if (key == Controller.ArrowType.None) { return; }
+
+        // One arrow judges a press: the one in its correct timing, else the first.
+        ArrowController[] arrows = FindObjectsOfType<ArrowController>();
+        if ((System.Array.Find(arrows, arrow => arrow.timing == Timing.Correct) ?? arrows[0]) != this) { return; }
 
         // Any arrow key outside the correct timing counts as a miss, even the matching one.
         if (key != arrowType || timing == Timing.Wrong) { MissedCorrectKeyAtCorrectTime(); }

@@ -31,8 +31,7 @@ public class Controller : MonoBehaviour
     }
 
     /// <summary>
-    /// Static so that arrows and Controller2 share one count. Returning to phase 0 does not clear
-    /// it, so misses carry over into the next run.
+    /// Static so that arrows and Controller2 share one count.
     /// </summary>
     public static int failCount = 0;
 
@@ -116,7 +115,7 @@ public class Controller : MonoBehaviour
                 {
                     menu.gameObject.SetActive(true);
                     fake_winScreen.gameObject.SetActive(false);
-                    // Neither failCount nor the man's position is reset here.
+                    failCount = 0;
                     phase = 0;
                 }
             }
@@ -127,8 +126,13 @@ public class Controller : MonoBehaviour
         {
             text_1.gameObject.SetActive(false);
             text_4.gameObject.SetActive(true);
-            // No branch handles phase 7, so this controller stays idle from here on.
             phase++;
+        }
+
+        // Phase 7 actions: The game can start again once the real win screen brings back the menu
+        if (phase == 7 && menu.gameObject.activeSelf)
+        {
+            phase = 0;
         }
 
         // Debug to spawn a random arrow

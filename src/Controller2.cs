@@ -79,8 +79,7 @@ public class Controller2 : MonoBehaviour
             {
                 menu2.gameObject.SetActive(true);
                 realWinScreen2.gameObject.SetActive(false);
-                // failCount is not reset, so on a later run phase 3 passes at once if it is still
-                // above three.
+                Controller.failCount = 0;
                 phase = 0;
             }
         }

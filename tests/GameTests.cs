@@ -133,6 +133,11 @@ public class GameTests
         Engine.Frame(0.25f, KeyCode.Return);
         Assert.True(man2.menu2.gameObject.activeSelf);
         Assert.False(man2.realWinScreen2.gameObject.activeSelf);
+        Assert.Equal(0, Controller.failCount);
+
+        Engine.Frame(0.25f);
+        Engine.Frame(0.25f, KeyCode.Return);
+        Assert.False(man.menu.gameObject.activeSelf);
     }
 
     [Fact]
@@ -147,6 +152,7 @@ public class GameTests
         Engine.Frame(0.25f, KeyCode.Return);
         Assert.True(man.menu.gameObject.activeSelf);
         Assert.False(man.fake_winScreen.gameObject.activeSelf);
+        Assert.Equal(0, Controller.failCount);
     }
 
     [Fact]
@@ -157,15 +163,25 @@ public class GameTests
         {
             Engine.Frame(0.25f, KeyCode.Space);
             GameObject arrow = Engine.objects.Last();
-            KeyCode key = Enum.Parse<KeyCode>(arrow.name.Replace("arrow", "").Replace("_Prefab", "Arrow"));
             int failCount = Controller.failCount;
             for (int frame = 0; frame < frames; frame++) { Engine.Frame(0.25f); }
 
-            Engine.Frame(0.25f, key);
+            Engine.Frame(0.25f, Key(arrow));
             Assert.Equal(hit ? "Hit arrow" : "Missed arrow", Lines[^2]);
             Assert.Equal(hit ? failCount : failCount + 1, Controller.failCount);
             Assert.DoesNotContain(arrow, Engine.objects);
         }
+    }
+
+    static KeyCode Key(GameObject arrow) => Enum.Parse<KeyCode>(arrow.name.Replace("arrow", "").Replace("_Prefab", "Arrow"));
+
+    [Fact]
+    public void APressIsJudgedByTheArrowInsideItsTimingAlone()
+    {
+        Engine.Frame(0.25f, KeyCode.Space);
+        Play(0.5f, KeyCode.Space);
+        Engine.Frame(0.25f, Key(Engine.objects[^2]));
+        Assert.Single(Engine.objects, obj => obj.name.StartsWith("arrow"));
     }
 
     [Fact]

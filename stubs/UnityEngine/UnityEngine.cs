@@ -89,6 +89,10 @@ namespace UnityEngine
             return clone;
         }
 
+        // As in Unity, what is destroyed in this frame is still found.
+        public static T[] FindObjectsOfType<T>() =>
+            Engine.objects.Where(obj => obj.activeSelf).SelectMany(obj => obj.components).OfType<T>().ToArray();
+
         public static void Destroy(Object obj)
         {
             ((GameObject)obj).destroyed = true;
