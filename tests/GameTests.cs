@@ -27,6 +27,8 @@ public class GameTests
         for (float time = 0.25f; time < seconds; time += 0.25f) { Engine.Frame(0.25f); }
     }
 
+    static KeyCode Key(GameObject arrow) => Enum.Parse<KeyCode>(arrow.name.Replace("arrow", "").Replace("_Prefab", "Arrow"));
+
     /// <summary>
     /// Enter, then frames until the man has reached his place and the first arrow has appeared.
     /// </summary>
@@ -172,8 +174,6 @@ public class GameTests
             Assert.DoesNotContain(arrow, Engine.objects);
         }
     }
-
-    static KeyCode Key(GameObject arrow) => Enum.Parse<KeyCode>(arrow.name.Replace("arrow", "").Replace("_Prefab", "Arrow"));
 
     [Fact]
     public void APressIsJudgedByTheArrowInsideItsTimingAlone()
